@@ -605,9 +605,10 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayCl2[line, sample + 5] & 0x00FF);
 
 							// Compares length + 1 words from the first flag word against search
-							// columns 3 onwards; length 10 uses columns 3 to 13.
+							// columns 3 onwards, up to the last search column; length 10 uses
+							// columns 3 to 13.
 							i = 0;
-							while (i < length + 1)
+							while ((i < length + 1) && ((i+3) < m_numColumns ))
 							{
 								//if win is empty then ignore and increment count
 								if ((string)grid1[1, i + 3].Value == "xxx")
@@ -658,7 +659,7 @@ namespace Capture_Buffer_Utility
 							}
 
 							// Every compared word matched or was a wildcard.
-							if (i == (length + 1))
+							if (i == (length + 1) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -682,7 +683,7 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayYl2[line, sample + 5] & 0x00FF);
 
 							i = 0;
-							while (i < length + 1)
+							while ((i < length + 1) && ((i+3) < m_numColumns ))
 							{
 
 								//if win is empty then ignore and increment count
@@ -723,7 +724,7 @@ namespace Capture_Buffer_Utility
 								}
 							}
 
-							if (i == (length + 1))
+							if (i == (length + 1) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -748,7 +749,7 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayC[line, sample + 5] & 0x00FF);
 
 							i = 0;
-							while (i < length + 1)
+							while ((i < length + 1) && ((i+3) < m_numColumns ))
 							{
 
 								//if win is empty then ignore and increment count
@@ -789,7 +790,7 @@ namespace Capture_Buffer_Utility
 								}
 							}
 
-							if (i == (length + 1))
+							if (i == (length + 1) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -813,7 +814,7 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayY[line, sample + 5] & 0x00FF);
 
 							i = 0;
-							while (i < length + 1)
+							while ((i < length + 1) && ((i+3) < m_numColumns ))
 							{
 
 								//if win is empty then ignore and increment count
@@ -854,7 +855,7 @@ namespace Capture_Buffer_Utility
 								}
 							}
 
-							if (i == (length + 1))
+							if (i == (length + 1) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
