@@ -76,10 +76,23 @@ namespace Capture_Buffer_Utility.Tests
 			return form1.loadCaptureBuffer(path);
 		}
 
-		private static Grid showAnc(AncDataForm anc)
+		/// <summary>
+		/// Loads the words as a file and shows the ANC Data window on them, whose grid's Load
+		/// runs the scan.
+		/// </summary>
+		private static void withAncGrid(ushort[][,] words, bool dualLink, Action<Grid> check)
 		{
-			anc.Show();
-			return (Grid)anc.Controls["grid1"];
+			string path = writeBuffer(words);
+			using (Form1 form1 = new Form1())
+			{
+				Assert.True(load(form1, path, dualLink));
+				File.Delete(path);
+				using (AncDataForm anc = new AncDataForm(form1))
+				{
+					anc.Show();
+					check((Grid)anc.Controls["grid1"]);
+				}
+			}
 		}
 
 		private static void pressSearch(Grid grid)
@@ -128,6 +141,8 @@ namespace Capture_Buffer_Utility.Tests
 				Assert.False(form1.isDualLink());
 				Assert.Equal(0x123, form1.lineArrayY[3, 100]);
 			}
+			File.Delete(path);
+			File.Delete(shortPath);
 		}
 
 		[Fact]
@@ -139,22 +154,17 @@ namespace Capture_Buffer_Utility.Tests
 			words[0][20, 5] = words[1][20, 5] = 0x204;
 			putPacket(words, 0, 20, 8, 0x241, 4);
 			putPacket(words, 1, 20, 400, 0x161, 4);
-			using (Form1 form1 = new Form1())
+			withAncGrid(words, false, delegate(Grid grid)
 			{
-				Assert.True(load(form1, writeBuffer(words), false));
-				using (AncDataForm anc = new AncDataForm(form1))
-				{
-					Grid grid = showAnc(anc);
-					Assert.Equal("Video Format 720p 59.94", text(grid, 0, 0));
-					Assert.Equal("Packets Found: 2", text(grid, 2, 0));
-					Assert.Equal(6, grid.Rows);
-					Assert.Equal(new[] { "146", "1288", "Chroma", "000", "3FF", "3FF", "241", "101", "204", "106" },
-						Enumerable.Range(0, 10).Select(c => text(grid, 4, c)));
-					// Sample 400 plus 1280 active samples wraps at 1650.
-					Assert.Equal(new[] { "146", "30", "Luma", "000", "3FF", "3FF", "161" },
-						Enumerable.Range(0, 7).Select(c => text(grid, 5, c)));
-				}
-			}
+				Assert.Equal("Video Format 720p 59.94", text(grid, 0, 0));
+				Assert.Equal("Packets Found: 2", text(grid, 2, 0));
+				Assert.Equal(6, grid.Rows);
+				Assert.Equal(new[] { "146", "1288", "Chroma", "000", "3FF", "3FF", "241", "101", "204", "106" },
+					Enumerable.Range(0, 10).Select(c => text(grid, 4, c)));
+				// Sample 400 plus 1280 active samples wraps at 1650.
+				Assert.Equal(new[] { "146", "30", "Luma", "000", "3FF", "3FF", "161" },
+					Enumerable.Range(0, 7).Select(c => text(grid, 5, c)));
+			});
 		}
 
 		[Fact]
@@ -163,17 +173,12 @@ namespace Capture_Buffer_Utility.Tests
 			ushort[][,] words = blankBuffer(2);
 			for (int k = 0; k < 4; k++)
 				putPacket(words, k, 10, 8, 0x100 + k, 4);
-			using (Form1 form1 = new Form1())
+			withAncGrid(words, true, delegate(Grid grid)
 			{
-				Assert.True(load(form1, writeBuffer(words), true));
-				using (AncDataForm anc = new AncDataForm(form1))
-				{
-					Grid grid = showAnc(anc);
-					Assert.Equal("Packets Found: 4", text(grid, 2, 0));
-					Assert.Equal(new[] { "Chroma 102", "Luma 103", "Chroma 100", "Luma 101" },
-						Enumerable.Range(4, 4).Select(r => text(grid, r, 2) + " " + text(grid, r, 6)));
-				}
-			}
+				Assert.Equal("Packets Found: 4", text(grid, 2, 0));
+				Assert.Equal(new[] { "Chroma 102", "Luma 103", "Chroma 100", "Luma 101" },
+					Enumerable.Range(4, 4).Select(r => text(grid, r, 2) + " " + text(grid, r, 6)));
+			});
 		}
 
 		[Fact]
@@ -182,29 +187,24 @@ namespace Capture_Buffer_Utility.Tests
 			ushort[][,] words = blankBuffer(1);
 			putPacket(words, 1, 20, 8, 0x241, 4);
 			putPacket(words, 1, 30, 8, 0x161, 10);
-			using (Form1 form1 = new Form1())
+			withAncGrid(words, false, delegate(Grid grid)
 			{
-				Assert.True(load(form1, writeBuffer(words), false));
-				using (AncDataForm anc = new AncDataForm(form1))
-				{
-					Grid grid = showAnc(anc);
-					grid[1, 6].Value = "241";
-					pressSearch(grid);
-					Assert.Equal("Packets Found: 1", text(grid, 2, 0));
-					Assert.Equal("241", text(grid, 4, 6));
-					Assert.Equal(5, grid.Rows);
-					Assert.Equal(10, grid.Cols);
+				grid[1, 6].Value = "241";
+				pressSearch(grid);
+				Assert.Equal("Packets Found: 1", text(grid, 2, 0));
+				Assert.Equal("241", text(grid, 4, 6));
+				Assert.Equal(5, grid.Rows);
+				Assert.Equal(10, grid.Cols);
 
-					// Not hex, and over 3FF: both turn back into xxx and match any word.
-					grid[1, 6].Value = "zz";
-					grid[1, 7].Value = "400";
-					pressSearch(grid);
-					Assert.Equal("xxx", text(grid, 1, 6));
-					Assert.Equal("xxx", text(grid, 1, 7));
-					Assert.Equal("Packets Found: 2", text(grid, 2, 0));
-					Assert.Equal(16, grid.Cols);
-				}
-			}
+				// Not hex, and over 3FF: both turn back into xxx and match any word.
+				grid[1, 6].Value = "zz";
+				grid[1, 7].Value = "400";
+				pressSearch(grid);
+				Assert.Equal("xxx", text(grid, 1, 6));
+				Assert.Equal("xxx", text(grid, 1, 7));
+				Assert.Equal("Packets Found: 2", text(grid, 2, 0));
+				Assert.Equal(16, grid.Cols);
+			});
 		}
 
 		[Fact]
@@ -213,21 +213,16 @@ namespace Capture_Buffer_Utility.Tests
 			ushort[][,] words = blankBuffer(2);
 			putPacket(words, 2, 10, 8, 0x041, 2);
 			putPacket(words, 3, 10, 8, 0x061, 10);
-			using (Form1 form1 = new Form1())
+			withAncGrid(words, true, delegate(Grid grid)
 			{
-				Assert.True(load(form1, writeBuffer(words), true));
-				using (AncDataForm anc = new AncDataForm(form1))
-				{
-					Grid grid = showAnc(anc);
-					grid[1, 6].Value = "041";
-					pressSearch(grid);
-					Assert.Equal(9, grid.Cols);
-					grid[1, 6].Value = "xxx";
-					pressSearch(grid);
-					Assert.Equal("Packets Found: 2", text(grid, 2, 0));
-					Assert.Equal("061", text(grid, 5, 6));
-				}
-			}
+				grid[1, 6].Value = "041";
+				pressSearch(grid);
+				Assert.Equal(9, grid.Cols);
+				grid[1, 6].Value = "xxx";
+				pressSearch(grid);
+				Assert.Equal("Packets Found: 2", text(grid, 2, 0));
+				Assert.Equal("061", text(grid, 5, 6));
+			});
 		}
 	}
 }
