@@ -102,12 +102,12 @@ namespace Capture_Buffer_Utility
 			int format = formatComboBox.SelectedIndex;
 			bool dualLink = dualLinkCheckBox.Checked;
 			int lines = m_totalLines[format], samples = m_totalLumaPerLine[format];
-			int frameBytes = lines * samples * 2 * 2;
+			int frameBytes = lines * samples * 2 * 2, fileBytes = (dualLink ? 2 : 1) * frameBytes;
 			byte[] data = File.ReadAllBytes(fileName);
-			if (data.Length != (dualLink ? 2 : 1) * frameBytes)
+			if (data.Length != fileBytes)
 			{
 				MessageBox.Show(this, Path.GetFileName(fileName) + " is " + data.Length + " bytes; a " + m_formatNames[format]
-					+ (dualLink ? " dual link" : "") + " buffer is " + ((dualLink ? 2 : 1) * frameBytes) + " bytes.", "Load Buffer");
+					+ (dualLink ? " dual link" : "") + " buffer is " + fileBytes + " bytes.", "Load Buffer");
 				return false;
 			}
 
