@@ -238,21 +238,17 @@ namespace SourceGrid
 
 		private Cell cellAt(int x, int y)
 		{
-			int row = y / RowHeight;
-			if (y < 0 || row >= Rows)
+			int row = y / RowHeight, col = Cols - 1;
+			if (y < 0 || row >= Rows || x < 0 || x >= m_lefts[Cols])
 				return null;
-			for (int col = Cols - 1; col >= 0; col--)
+			while (m_lefts[col] > x)
+				col--;
+			// The cell itself, or the one to its left whose ColSpan covers it.
+			for (int start = col; start >= 0; start--)
 			{
-				if (x < m_lefts[col] || x >= m_lefts[Cols])
-					continue;
-				// The cell itself, or the one to its left whose ColSpan covers it.
-				for (int start = col; start >= 0; start--)
-				{
-					Cell cell = m_cells[row, start];
-					if (cell != null)
-						return start + cell.ColSpan > col ? cell : null;
-				}
-				return null;
+				Cell cell = m_cells[row, start];
+				if (cell != null)
+					return start + cell.ColSpan > col ? cell : null;
 			}
 			return null;
 		}
