@@ -83,10 +83,11 @@ namespace Capture_Buffer_Utility
 
 			// At least nine columns are needed because the headers run up to the Size header in
 			// column 8.
-			if (m_maxLength > 3)
+			if (m_maxLength > 0)
 			{
-				// With m_maxLength 10 this gives 16 columns: 3 fixed plus 13 word columns.
-				m_numColumns = m_maxLength + 6;
+				// With m_maxLength 10 this gives 19 columns: 3 fixed plus 16 word columns, the six
+				// header words and ten data words.
+				m_numColumns = m_maxLength + 9;
 			}
 			else
 			{
@@ -223,9 +224,9 @@ namespace Capture_Buffer_Utility
 			// Previous size marks which cells already exist, so only the new ones are created.
 			int previousRows = m_numRows, previousColumns = m_numColumns;
 			//check if the window is wide enough for the number of samples in the valid ANC packet (max sample value found). If not, add more columns
-			if (m_maxLength > 3)
+			if (m_maxLength > 0)
 			{
-				m_numColumns = m_maxLength + 6;
+				m_numColumns = m_maxLength + 9;
 			}
 			else
 			{

@@ -159,8 +159,10 @@ namespace Capture_Buffer_Utility.Tests
 				Assert.Equal("Video Format 720p 59.94", text(grid, 0, 0));
 				Assert.Equal("Packets Found: 2", text(grid, 2, 0));
 				Assert.Equal(6, grid.Rows);
-				Assert.Equal(new[] { "146", "1288", "Chroma", "000", "3FF", "3FF", "241", "101", "204", "106" },
-					Enumerable.Range(0, 10).Select(c => text(grid, 4, c)));
+				// The longest packet's six header words and four data words all have a column.
+				Assert.Equal(13, grid.Cols);
+				Assert.Equal(new[] { "146", "1288", "Chroma", "000", "3FF", "3FF", "241", "101", "204", "106", "107", "108", "109" },
+					Enumerable.Range(0, 13).Select(c => text(grid, 4, c)));
 				// Sample 400 plus 1280 active samples wraps at 1650.
 				Assert.Equal(new[] { "146", "30", "Luma", "000", "3FF", "3FF", "161" },
 					Enumerable.Range(0, 7).Select(c => text(grid, 5, c)));
@@ -194,7 +196,7 @@ namespace Capture_Buffer_Utility.Tests
 				Assert.Equal("Packets Found: 1", text(grid, 2, 0));
 				Assert.Equal("241", text(grid, 4, 6));
 				Assert.Equal(5, grid.Rows);
-				Assert.Equal(10, grid.Cols);
+				Assert.Equal(13, grid.Cols);
 
 				// Not hex, and over 3FF: both turn back into xxx and match any word.
 				grid[1, 6].Value = "zz";
@@ -203,7 +205,7 @@ namespace Capture_Buffer_Utility.Tests
 				Assert.Equal("xxx", text(grid, 1, 6));
 				Assert.Equal("xxx", text(grid, 1, 7));
 				Assert.Equal("Packets Found: 2", text(grid, 2, 0));
-				Assert.Equal(16, grid.Cols);
+				Assert.Equal(19, grid.Cols);
 			});
 		}
 
@@ -217,7 +219,7 @@ namespace Capture_Buffer_Utility.Tests
 			{
 				grid[1, 6].Value = "041";
 				pressSearch(grid);
-				Assert.Equal(9, grid.Cols);
+				Assert.Equal(11, grid.Cols);
 				grid[1, 6].Value = "xxx";
 				pressSearch(grid);
 				Assert.Equal("Packets Found: 2", text(grid, 2, 0));
