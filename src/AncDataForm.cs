@@ -605,11 +605,11 @@ namespace Capture_Buffer_Utility
 							//packet header found, search for payload
 							length = (short)(parentForm.lineArrayCl2[line, sample + 5] & 0x00FF);
 
-							// Compares length + 1 words from the first flag word against search
-							// columns 3 onwards, up to the last search column; length 10 uses
-							// columns 3 to 13.
+							// Compares the packet's length + 6 words from the first flag word against
+							// search columns 3 onwards, up to the last search column; length 10 uses
+							// columns 3 to 18.
 							i = 0;
-							while ((i < length + 1) && ((i+3) < m_numColumns ))
+							while ((i < length + 6) && ((i+3) < m_numColumns ))
 							{
 								//if win is empty then ignore and increment count
 								if ((string)grid1[1, i + 3].Value == "xxx")
@@ -660,7 +660,7 @@ namespace Capture_Buffer_Utility
 							}
 
 							// Every compared word matched or was a wildcard.
-							if (i == (length + 1) || (i+3) == m_numColumns )
+							if (i == (length + 6) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -684,7 +684,7 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayYl2[line, sample + 5] & 0x00FF);
 
 							i = 0;
-							while ((i < length + 1) && ((i+3) < m_numColumns ))
+							while ((i < length + 6) && ((i+3) < m_numColumns ))
 							{
 
 								//if win is empty then ignore and increment count
@@ -725,7 +725,7 @@ namespace Capture_Buffer_Utility
 								}
 							}
 
-							if (i == (length + 1) || (i+3) == m_numColumns )
+							if (i == (length + 6) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -750,7 +750,7 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayC[line, sample + 5] & 0x00FF);
 
 							i = 0;
-							while ((i < length + 1) && ((i+3) < m_numColumns ))
+							while ((i < length + 6) && ((i+3) < m_numColumns ))
 							{
 
 								//if win is empty then ignore and increment count
@@ -791,7 +791,7 @@ namespace Capture_Buffer_Utility
 								}
 							}
 
-							if (i == (length + 1) || (i+3) == m_numColumns )
+							if (i == (length + 6) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -815,7 +815,7 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayY[line, sample + 5] & 0x00FF);
 
 							i = 0;
-							while ((i < length + 1) && ((i+3) < m_numColumns ))
+							while ((i < length + 6) && ((i+3) < m_numColumns ))
 							{
 
 								//if win is empty then ignore and increment count
@@ -856,7 +856,7 @@ namespace Capture_Buffer_Utility
 								}
 							}
 
-							if (i == (length + 1) || (i+3) == m_numColumns )
+							if (i == (length + 6) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -885,7 +885,7 @@ namespace Capture_Buffer_Utility
 							i = 0;
 							// Single link also stops at the last search column, so words past the
 							// grid's width are not compared.
-							while ((i < length + 1) && ((i+3) < m_numColumns ))
+							while ((i < length + 6) && ((i+3) < m_numColumns ))
 							{
 								//if win is empty then ignore and increment count
 								if ((string)grid1[1, i + 3].Value == "xxx")
@@ -927,7 +927,7 @@ namespace Capture_Buffer_Utility
 
 							// A packet longer than the search row is kept once every search column
 							// has matched.
-							if (i == (length + 1) || (i+3) == m_numColumns )
+							if (i == (length + 6) || (i+3) == m_numColumns )
 							{
 								//packet found 
 								foundData = new AncInfo();
@@ -951,7 +951,7 @@ namespace Capture_Buffer_Utility
 							length = (short)(parentForm.lineArrayY[line, sample + 5] & 0x00FF);
 
 							i = 0;
-							while ((i < length + 1) && ((i+3) < m_numColumns ))
+							while ((i < length + 6) && ((i+3) < m_numColumns ))
 							{
 
 								//if win is empty then ignore and increment count
@@ -992,7 +992,7 @@ namespace Capture_Buffer_Utility
 								}
 							}
 
-							if (i == (length + 1) || (i+3) == m_numColumns)
+							if (i == (length + 6) || (i+3) == m_numColumns)
 							{
 								//packet found 
 								foundData = new AncInfo();

@@ -189,6 +189,8 @@ namespace Capture_Buffer_Utility.Tests
 			ushort[][,] words = blankBuffer(1);
 			putPacket(words, 1, 20, 8, 0x241, 4);
 			putPacket(words, 1, 30, 8, 0x161, 10);
+			// A short packet's DID is compared too.
+			putPacket(words, 1, 40, 8, 0x162, 2);
 			withAncGrid(words, false, delegate(Grid grid)
 			{
 				grid[1, 6].Value = "241";
@@ -204,7 +206,7 @@ namespace Capture_Buffer_Utility.Tests
 				pressSearch(grid);
 				Assert.Equal("xxx", text(grid, 1, 6));
 				Assert.Equal("xxx", text(grid, 1, 7));
-				Assert.Equal("Packets Found: 2", text(grid, 2, 0));
+				Assert.Equal("Packets Found: 3", text(grid, 2, 0));
 				Assert.Equal(19, grid.Cols);
 			});
 		}
