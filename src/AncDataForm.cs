@@ -141,7 +141,7 @@ namespace Capture_Buffer_Utility
 			grid1[2,0].Value = "Packets Found: " + m_ancInfo.Count.ToString();
 			grid1[2,0].TextAlignment = ContentAlignment.MiddleCenter;
 			//Format border of cell and the orientation of the string
-			Cell.FormatBorder(grid1[0,0], (CommonBorderStyle)1, 1F, Color.Black, Color.LightYellow);
+			Cell.FormatBorder(grid1[2,0], (CommonBorderStyle)1, 1F, Color.Black, Color.LightYellow);
 
 		  // Size of original static packet 
 			for (int j = 3; j < m_numColumns; j++)
