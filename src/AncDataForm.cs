@@ -96,7 +96,7 @@ namespace Capture_Buffer_Utility
 			// One row per packet; with no packets only the four header rows exist.
 			m_numRows = m_ancInfo.Count + 4;
 			
-			EditorTextBox ecbTB = new EditorTextBox(); 
+			EditorTextBox editorTextBox = new EditorTextBox(); 
 			
 
 			//Redim Grid with columns needed for the length
@@ -150,7 +150,7 @@ namespace Capture_Buffer_Utility
 				Cell staticCell = new SourceGrid.Cell("xxx");
 				// Each search cell lines up with the packet word shown in the same column; "xxx"
 				// means match any word.
-				staticCell.Model = ecbTB;
+				staticCell.Model = editorTextBox;
 				staticCell.BackColor = Color.LightBlue;
 				staticCell.FocusBackColor = Color.LightPink;
 				staticCell.TextAlignment = ContentAlignment.MiddleCenter;
@@ -243,7 +243,7 @@ namespace Capture_Buffer_Utility
 			grid1[2,0].Value = "Packets Found: " + m_ancInfo.Count.ToString();
 			// Size of original static packet
 			int searchIndex = 1;
-			EditorTextBox m_editorTextBox = new EditorTextBox(); 
+			EditorTextBox editorTextBox = new EditorTextBox(); 
 			for (j = 3; j < m_numColumns; j++)
 			{
 				// Only search cells beyond the old width are created; older ones keep what the
@@ -252,7 +252,7 @@ namespace Capture_Buffer_Utility
 				{
 					//for now we will just hard code the search window to xxx, but we can expand this to show the values that were searched for
 					Cell staticCell = new SourceGrid.Cell("xxx");
-					staticCell.Model = m_editorTextBox;
+					staticCell.Model = editorTextBox;
 					staticCell.BackColor = Color.LightBlue;
 					staticCell.FocusBackColor = Color.LightPink;
 					staticCell.TextAlignment = ContentAlignment.MiddleCenter;
