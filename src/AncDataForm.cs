@@ -79,7 +79,6 @@ namespace Capture_Buffer_Utility
 		{
 			//Start Grid with zero values
 			//find max length from static packet generate list
-			int i = 0;
 
 			// At least nine columns are needed because the headers run up to the Size header in
 			// column 8.
@@ -195,7 +194,7 @@ namespace Capture_Buffer_Utility
 				for (int column = 0; column < m_numColumns; column++)
 				{
 					//non-ANC packet items are all empty in static packet for now
-					grid1[row, column] = new SourceGrid.Cell(i.ToString());
+					grid1[row, column] = new SourceGrid.Cell("0");
 					if (column == 0 || column == 1)
 					{
 						grid1[row, column].BackColor = Color.LightYellow;
@@ -220,7 +219,7 @@ namespace Capture_Buffer_Utility
 		{
 			//Start Grid with zero values
 			//find max length from static packet generate list
-			int i = 0, j;
+			int j;
 			// Previous size marks which cells already exist, so only the new ones are created.
 			int previousRows = m_numRows, previousColumns = m_numColumns;
 			//check if the window is wide enough for the number of samples in the valid ANC packet (max sample value found). If not, add more columns
@@ -242,7 +241,6 @@ namespace Capture_Buffer_Utility
 			grid1.Redim(m_numRows, m_numColumns);
 			grid1[2,0].Value = "Packets Found: " + m_ancInfo.Count.ToString();
 			// Size of original static packet
-			int searchIndex = 1;
 			EditorTextBox editorTextBox = new EditorTextBox(); 
 			for (j = 3; j < m_numColumns; j++)
 			{
@@ -256,7 +254,7 @@ namespace Capture_Buffer_Utility
 					staticCell.BackColor = Color.LightBlue;
 					staticCell.FocusBackColor = Color.LightPink;
 					staticCell.TextAlignment = ContentAlignment.MiddleCenter;
-					grid1[searchIndex, j] = staticCell; 
+					grid1[1, j] = staticCell; 
 				}
 			}
 
@@ -270,7 +268,7 @@ namespace Capture_Buffer_Utility
 					if (row >= previousRows || column >= previousColumns)
 					{
 						//non-ANC packet items are all empty in static packet for now
-						grid1[row, column] = new SourceGrid.Cell(i.ToString());
+						grid1[row, column] = new SourceGrid.Cell("0");
 						if (column == 0 || column == 1)
 						{
 							grid1[row, column].BackColor = Color.LightYellow;
