@@ -312,7 +312,7 @@ namespace Capture_Buffer_Utility
 			}
 
 
-			int biLineVal, ajLineVal;
+			int biLineVal, ancLine;
 			int localSample, actualLine;
 			int rowBias;
 			AncInfo foundData;
@@ -346,28 +346,28 @@ namespace Capture_Buffer_Utility
 				if (biLineVal >= parentForm.getTotalLines())  // npal only
 					biLineVal = 0;
 
-				ajLineVal = foundData.getLine();
+				ancLine = foundData.getLine();
 				localSample = foundData.getSample();
 				// Six header words (three flag words, DID, SID, Size) plus the data words.
 				foundLength = (short)(foundData.getLength() + 6);
 				foundType = foundData.getType();
 
-				//calculate actual bi line corresponding to the ancLine located in get031 (this will be the line received + line number offset)
-				actualLine = ajLineVal + parentForm.getLineNumbStart();
+				//calculate actual bi line corresponding to the ancLine located in getAllAnc (this will be the line received + line number offset)
+				actualLine = ancLine + parentForm.getLineNumbStart();
 
 				if (actualLine > parentForm.getTotalLines())  // npal only
 					actualLine -= parentForm.getTotalLines();
 
 				//add sample line, add offset for number of luma samples in active line
-				int localLocalSample = localSample + parentForm.getActiveLumaPerLine();
-				if (localLocalSample >= parentForm.getTotalLumaPerLine())
+				int sampleNumber = localSample + parentForm.getActiveLumaPerLine();
+				if (sampleNumber >= parentForm.getTotalLumaPerLine())
 				{
-					localLocalSample -= parentForm.getTotalLumaPerLine();
+					sampleNumber -= parentForm.getTotalLumaPerLine();
 				}
 
 				//update ANC header data
 				grid1[row, 0].Value = foundData.getActualLine();
-				grid1[row, 1].Value = localLocalSample;
+				grid1[row, 1].Value = sampleNumber;
 
 				// Both chroma arrays show as Chroma; every other type shows as Luma.
 				if (foundType == ANCTYPE.TYPE_C || foundType == ANCTYPE.TYPE_Cl2)
@@ -389,19 +389,19 @@ namespace Capture_Buffer_Utility
 						{
 							case ANCTYPE.TYPE_C:
 								// Three hex digits fit a 10-bit word, 000 to 3FF.
-								grid1[row, column].Value = parentForm.lineArrayC[ajLineVal, localSample + columnBias].ToString("X3");
+								grid1[row, column].Value = parentForm.lineArrayC[ancLine, localSample + columnBias].ToString("X3");
 								break;
 
 							case ANCTYPE.TYPE_Y:
-								grid1[row, column].Value = parentForm.lineArrayY[ajLineVal, localSample + columnBias].ToString("X3");
+								grid1[row, column].Value = parentForm.lineArrayY[ancLine, localSample + columnBias].ToString("X3");
 								break;
 
 							case ANCTYPE.TYPE_Cl2:
-								grid1[row, column].Value = parentForm.lineArrayCl2[ajLineVal, localSample + columnBias].ToString("X3");
+								grid1[row, column].Value = parentForm.lineArrayCl2[ancLine, localSample + columnBias].ToString("X3");
 								break;
 
 							case ANCTYPE.TYPE_Yl2:
-								grid1[row, column].Value = parentForm.lineArrayYl2[ajLineVal, localSample + columnBias].ToString("X3");
+								grid1[row, column].Value = parentForm.lineArrayYl2[ancLine, localSample + columnBias].ToString("X3");
 								break;
 							default:
 								break;
