@@ -13,7 +13,7 @@ using Xunit;
 namespace Capture_Buffer_Utility.Tests
 {
 	/// <summary>
-	/// Each job through Form1's load and the ANC Data window's grid, on 720p 59.94 buffers.
+	/// Tests through Form1's load and the ANC Data window's grid, on 720p 59.94 buffers.
 	/// </summary>
 	public class AncDataFormTests
 	{
